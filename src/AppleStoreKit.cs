@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AppleStoreKit : MonoBehaviour
+{
+    protected void Start()
+    {
+        Destroy(gameObject);
+    }
+}

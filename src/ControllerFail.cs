@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections;
+
+public class ControllerFail : MonoBehaviour
+{
+	public AudioClip music;
+	public AudioClip[] crowd;
+	
+	public UIButton restartButton;
+	
+	public Bike bike;
+	
+	public Transform target;
+	
+	private void Start(){
+        Time.timeScale = 1.0f;
+		useGUILayout = false;
+		Effects.PlayClipAtPoint(crowd[Random.Range(0, crowd.Length)], bike.transform.position);
+		Music.PlayMusic(music);
+		
+		StartCoroutine(updateCamera(target));
+		
+		if(Controller.checkpointInfo == null){
+			Destroy(restartButton.gameObject);
+		}
+	}
+	
+	public void Restart(){
+		App.ReloadLevel();
+	}
+	
+	public void StartOver(){
+		Controller.checkpointInfo = null;
+		App.ReloadLevel();
+	}
+	
+	public void Exit(){
+		Controller.checkpointInfo = null;
+		App.LoadMainMenu();
+	}
+	
+	private IEnumerator updateCamera(Transform target){
+		Vector3 offset = new Vector3(5.0f, 3.0f, 0.0f);
+		Camera cam = Camera.main;
+		Transform cameraTransfom = cam.transform;
+		Quaternion rot = Quaternion.AngleAxis(25f, Vector3.up);
+		
+		while(cameraTransfom && target){
+			Vector3 pos = target.position + offset;
+			cameraTransfom.position = Vector3.Lerp(cameraTransfom.position, pos, Time.fixedDeltaTime * 3f);
+			
+			Quaternion newRot =  Quaternion.LookRotation(target.position - cameraTransfom.position) *  rot;
+			cameraTransfom.rotation = Quaternion.Lerp(cameraTransfom.rotation, newRot, Time.fixedDeltaTime);
+			
+			yield return new WaitForFixedUpdate();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Offset : MonoBehaviour {
+	public Transform target;
+	Transform _transform;
+	Vector3 offset;
+}
