@@ -1,0 +1,299 @@
+// Stand-in for the Unity engine's maths types.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero => new Vector2(0f, 0f);
+		public static Vector2 one => new Vector2(1f, 1f);
+		public float sqrMagnitude => x * x + y * y;
+		public float magnitude => MathF.Sqrt(sqrMagnitude);
+		public Vector2 normalized { get { float m = magnitude; return m < 1e-5f ? zero : this / m; } }
+		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+		public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
+		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
+		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+		public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
+		public override int GetHashCode() => HashCode.Combine(x, y);
+		public override string ToString() => Mathf.Fmt("F1", x, y);
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+		public static Vector3 zero => new Vector3(0f, 0f, 0f);
+		public static Vector3 one => new Vector3(1f, 1f, 1f);
+		public static Vector3 up => new Vector3(0f, 1f, 0f);
+		public static Vector3 down => new Vector3(0f, -1f, 0f);
+		public static Vector3 left => new Vector3(-1f, 0f, 0f);
+		public static Vector3 right => new Vector3(1f, 0f, 0f);
+		public static Vector3 forward => new Vector3(0f, 0f, 1f);
+		public static Vector3 back => new Vector3(0f, 0f, -1f);
+		public float sqrMagnitude => x * x + y * y + z * z;
+		public float magnitude => MathF.Sqrt(sqrMagnitude);
+		public Vector3 normalized { get { float m = magnitude; return m < 1e-5f ? zero : this / m; } }
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+		public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
+		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
+		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
+		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			double d = Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
+			if (d < 1e-15) return 0f;
+			return (float)(Math.Acos(Math.Clamp(Dot(from, to) / d, -1.0, 1.0)) * (180.0 / Math.PI));
+		}
+		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+		{
+			float s = Dot(onNormal, onNormal);
+			return s < 1e-15f ? zero : onNormal * (Dot(vector, onNormal) / s);
+		}
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float la = a.magnitude, lb = b.magnitude;
+			if (la < 1e-5f || lb < 1e-5f) return Lerp(a, b, t);
+			Vector3 da = a / la, db = b / lb, dir;
+			float dot = Mathf.Clamp(Dot(da, db), -1f, 1f);
+			if (dot > 0.9999f) return Lerp(a, b, t);
+			if (dot < -0.9999f)
+			{
+				Vector3 p = Cross(da, MathF.Abs(da.x) < 0.9f ? right : up).normalized;
+				dir = da * MathF.Cos(t * MathF.PI) + p * MathF.Sin(t * MathF.PI);
+			}
+			else
+			{
+				float th = MathF.Acos(dot), s = MathF.Sin(th);
+				dir = (da * MathF.Sin((1f - t) * th) + db * MathF.Sin(t * th)) / s;
+			}
+			return dir * (la + (lb - la) * t);
+		}
+		public override bool Equals(object o) => o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+		public override int GetHashCode() => HashCode.Combine(x, y, z);
+		public override string ToString() => Mathf.Fmt("F1", x, y, z);
+	}
+
+	public struct Quaternion
+	{
+		public float x, y, z, w;
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+			a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+			a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			Vector3 u = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(u, v) * 2f;
+			return v + t * q.w + Vector3.Cross(u, t);
+		}
+		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
+		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			Vector3 n = axis.normalized;
+			if (n == Vector3.zero) return identity;
+			float h = angle * Mathf.Deg2Rad * 0.5f, s = MathF.Sin(h);
+			return new Quaternion(n.x * s, n.y * s, n.z * s, MathF.Cos(h));
+		}
+		public static Quaternion Euler(float x, float y, float z)
+		{
+			float k = Mathf.Deg2Rad * 0.5f;
+			Quaternion qx = new Quaternion(MathF.Sin(x * k), 0f, 0f, MathF.Cos(x * k));
+			Quaternion qy = new Quaternion(0f, MathF.Sin(y * k), 0f, MathF.Cos(y * k));
+			Quaternion qz = new Quaternion(0f, 0f, MathF.Sin(z * k), MathF.Cos(z * k));
+			return qy * qx * qz;
+		}
+		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double qx = x, qy = y, qz = z, qw = w, n = qx * qx + qy * qy + qz * qz + qw * qw;
+				if (n < 1e-20) return Vector3.zero;
+				double s = 2.0 / n, r = 180.0 / Math.PI, ex, ey, ez;
+				double m00 = 1 - s * (qy * qy + qz * qz), m01 = s * (qx * qy - qw * qz), m02 = s * (qx * qz + qw * qy);
+				double m10 = s * (qx * qy + qw * qz), m11 = 1 - s * (qx * qx + qz * qz), m12 = s * (qy * qz - qw * qx);
+				double m20 = s * (qx * qz - qw * qy), m22 = 1 - s * (qx * qx + qy * qy);
+				double c = Math.Sqrt(m10 * m10 + m11 * m11);
+				ex = Math.Atan2(-m12, c);
+				if (c > 1e-5) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(m10, m11); }
+				else { ey = Math.Atan2(-m20, m00); ez = 0; }
+				return new Vector3(Wrap(ex * r), Wrap(ey * r), Wrap(ez * r));
+			}
+			set { this = Euler(value); }
+		}
+		static float Wrap(double a) { float f = (float)((a % 360.0 + 360.0) % 360.0); return f >= 360f ? 0f : f; }
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			float d = MathF.Min(MathF.Abs(Dot(a, b)), 1f);
+			return d > 0.999999f ? 0f : MathF.Acos(d) * 2f * Mathf.Rad2Deg;
+		}
+		static Quaternion Norm(Quaternion q)
+		{
+			float m = MathF.Sqrt(Dot(q, q));
+			return m < 1e-15f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+		}
+		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float u = Dot(a, b) < 0f ? -t : t, v = 1f - t;
+			return Norm(new Quaternion(a.x * v + b.x * u, a.y * v + b.y * u, a.z * v + b.z * u, a.w * v + b.w * u));
+		}
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float d = Dot(a, b), sg = 1f;
+			if (d < 0f) { d = -d; sg = -1f; }
+			if (d > 0.9995f) return Lerp(a, b, t);
+			float th = MathF.Acos(d), s = MathF.Sin(th), u = MathF.Sin((1f - t) * th) / s, v = sg * MathF.Sin(t * th) / s;
+			return new Quaternion(a.x * u + b.x * v, a.y * u + b.y * v, a.z * u + b.z * v, a.w * u + b.w * v);
+		}
+		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			Vector3 f = forward.normalized;
+			if (f == Vector3.zero) return identity;
+			Vector3 r = Vector3.Cross(upwards, f);
+			if (r.sqrMagnitude < 1e-10f) r = MathF.Abs(f.x) < 0.9f ? Vector3.right - f * f.x : Vector3.Cross(Vector3.up, f);
+			r = r.normalized;
+			Vector3 u = Vector3.Cross(f, r);
+			float m00 = r.x, m10 = r.y, m20 = r.z, m01 = u.x, m11 = u.y, m21 = u.z, m02 = f.x, m12 = f.y, m22 = f.z, tr = m00 + m11 + m22, s;
+			if (tr > 0f) { s = MathF.Sqrt(tr + 1f) * 2f; return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, s / 4f); }
+			if (m00 > m11 && m00 > m22) { s = MathF.Sqrt(1f + m00 - m11 - m22) * 2f; return new Quaternion(s / 4f, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s); }
+			if (m11 > m22) { s = MathF.Sqrt(1f + m11 - m00 - m22) * 2f; return new Quaternion((m01 + m10) / s, s / 4f, (m12 + m21) / s, (m02 - m20) / s); }
+			s = MathF.Sqrt(1f + m22 - m00 - m11) * 2f; return new Quaternion((m02 + m20) / s, (m12 + m21) / s, s / 4f, (m10 - m01) / s);
+		}
+		public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
+		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+		public override string ToString() => Mathf.Fmt("F1", x, y, z, w);
+	}
+
+	public static class Mathf
+	{
+		public const float PI = MathF.PI, Deg2Rad = MathF.PI / 180f, Rad2Deg = 180f / MathF.PI, Epsilon = float.Epsilon, Infinity = float.PositiveInfinity;
+		internal static string Fmt(string f, params float[] v) => "(" + string.Join(", ", Array.ConvertAll(v, n =>
+			{ string t = n.ToString(f, CultureInfo.InvariantCulture); return t.Trim('-', '0', '.').Length == 0 ? t.TrimStart('-') : t; })) + ")";
+		public static float Abs(float f) => Math.Abs(f);
+		public static int Abs(int i) => Math.Abs(i);
+		public static float Min(float a, float b) => a < b ? a : b;
+		public static int Min(int a, int b) => a < b ? a : b;
+		public static float Max(float a, float b) => a > b ? a : b;
+		public static int Max(int a, int b) => a > b ? a : b;
+		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+		public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
+		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+		public static float Sin(float f) => MathF.Sin(f);
+		public static float Cos(float f) => MathF.Cos(f);
+		public static float Sqrt(float f) => MathF.Sqrt(f);
+		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+		public static float Acos(float f) => MathF.Acos(f);
+		public static float Pow(float f, float p) => MathF.Pow(f, p);
+		public static float Sign(float f) => f >= 0f ? 1f : -1f;
+		public static int FloorToInt(float f) => (int)Math.Floor(f);
+		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+			=> SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			smoothTime = Max(0.0001f, smoothTime);
+			float omega = 2f / smoothTime, x = omega * deltaTime, exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+			float goal = target, maxChange = maxSpeed * smoothTime, change = Clamp(current - target, -maxChange, maxChange);
+			target = current - change;
+			float temp = (currentVelocity + omega * change) * deltaTime;
+			currentVelocity = (currentVelocity - omega * temp) * exp;
+			float output = target + (change + temp) * exp;
+			if (goal - current > 0f == output > goal) { output = goal; currentVelocity = 0f; }
+			return output;
+		}
+	}
+
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static Color red => new Color(1f, 0f, 0f);
+		public static Color green => new Color(0f, 1f, 0f);
+		public static Color blue => new Color(0f, 0f, 1f);
+		public static Color white => new Color(1f, 1f, 1f);
+		public static Color black => new Color(0f, 0f, 0f);
+		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
+		public static Color grey => gray;
+		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
+		public static Color clear => new Color(0f, 0f, 0f, 0f);
+		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
+		public static bool operator !=(Color x, Color y) => !(x == y);
+		public override bool Equals(object o) => o is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+		public override string ToString() => "RGBA" + Mathf.Fmt("F3", r, g, b, a);
+	}
+
+	public static class Random
+	{
+		static int s = Environment.TickCount;
+		static System.Random rng = new System.Random(s);
+		public static int seed { get => s; set { s = value; rng = new System.Random(value); } }
+		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+		public static float Range(float min, float max) => min + (max - min) * value;
+		public static float value => rng.Next(0x1000001) / (float)0x1000000;
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				Vector3 p;
+				do p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (p.sqrMagnitude > 1f);
+				return p;
+			}
+		}
+	}
+
+	public struct Ray
+	{
+		Vector3 d;
+		public Vector3 origin { get; set; }
+		public Vector3 direction { get => d; set => d = value.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; d = direction.normalized; }
+		public Vector3 GetPoint(float distance) => origin + d * distance;
+	}
+
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+	}
+}
