@@ -164,8 +164,8 @@ public static class Commands
 		var renderer = go.GetComponent<Renderer>();
 		if (renderer && !renderer.enabled)
 			line += " hidden";
-		else if (renderer && renderer.sharedMaterial)
-			line += " " + renderer.sharedMaterial.name + ColorText(renderer.sharedMaterial.color);
+		else if (renderer)
+			line += (renderer.material.name == null ? "" : " " + renderer.material.name) + ColorText(renderer.material.color);
 		Host.Write("  " + line);
 		foreach (Transform child in t)
 			Show(child, path + "/");

@@ -183,7 +183,7 @@ public class Bezier : MonoBehaviour
 
 	public void Clean()
 	{
-		float deltaZ = (points[points.Length - 1].z - points[0].z) / points.Length;
+		float deltaZ = (points[points.Length - 1].z - points[0].z) / (points.Length - 1);
 		for (int i = 1; i < points.Length; i++)
 			points[i] = points[i - 1] + new Vector3(0, 0, deltaZ);
 	}

@@ -13,7 +13,6 @@ public class ControllerFail : MonoBehaviour
 	public Transform target;
 	
 	private void Start(){
-        Time.timeScale = 1.0f;
 		useGUILayout = false;
 		Effects.PlayClipAtPoint(crowd[Random.Range(0, crowd.Length)], bike.transform.position);
 		Music.PlayMusic(music);

@@ -104,6 +104,7 @@ public class Music : MonoBehaviour
 		
 		source.clip = clip;
 		source.loop = true;
+		source.Play();
 		
 		current = source;
 		needUpdate = true;

@@ -19,6 +19,7 @@ public class RotationDetector : MonoBehaviour
 		useGUILayout = false;
 		_transform = transform;
 		reset = _transform.rotation;
+		prev = reset;
 	}
 	
 	/// <summary>

@@ -41,10 +41,6 @@ public class ScreenPoser : MonoBehaviour
 		trans.position = ray.origin + (ray.direction * 2);
 		trans.rotation = Quaternion.LookRotation(ray.direction);
 
-        if   (SystemInfo.deviceModel.Contains("iPad") || Screen.width >= 1024) { 
-			trans.localScale *= tabbletScale;
-		}
-
 	}
 	
 	void OnDrawGizmos()

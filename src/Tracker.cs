@@ -130,7 +130,7 @@ public class Tracker : MonoBehaviour
 				
 				point.x -= w;
 				vertices[i * 2] = point;
-				point.x += w;
+				point.x += 2 * w;
 				vertices[i * 2 + 1] = point;
 				
 				if (i > 0)

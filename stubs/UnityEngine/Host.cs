@@ -334,7 +334,6 @@ namespace UnityEngine
 				posted.Remove(action);
 				action();
 			}
-			UpdateVisibility();
 			Broadcast("Start");
 			fixedTime += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
@@ -353,6 +352,7 @@ namespace UnityEngine
 			Broadcast("Update");
 			Resume("update");
 			Broadcast("LateUpdate");
+			UpdateVisibility();
 			Labels.Clear();
 			Broadcast("OnGUI");
 			Resume("end");
@@ -481,6 +481,10 @@ namespace UnityEngine
 				}
 		}
 
+		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		/// <summary>Points a copied field at the copy's own objects; arrays and serializable plain
+		/// objects are copied by value, as Unity serializes them.</summary>
 		static object Map(object value, Dictionary<object, object> map)
 		{
 			object mapped;
@@ -488,7 +492,7 @@ namespace UnityEngine
 				return mapped;
 			var array = value as Array;
 			if (array == null)
-				return value;
+				return value is string || value is Delegate || value == null || !value.GetType().IsClass || !value.GetType().IsSerializable ? value : memberwiseClone.Invoke(value, null);
 			var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
 			for (int i = 0; i < array.Length; i++)
 				copy.SetValue(Map(array.GetValue(i), map), i);

@@ -149,6 +149,7 @@ namespace UnityEngine
 		public float length = 1;
 	}
 
+	[Serializable]
 	public class AnimationState
 	{
 		public string name;
@@ -158,10 +159,10 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		public List<AnimationState> states = new List<AnimationState>();
+		public AnimationState[] states = new AnimationState[0];
 		public string queued;
 
-		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName, length = clip.length }); }
+		public void AddClip(AnimationClip clip, string newName) { states = states.Append(new AnimationState { name = newName, length = clip.length }).ToArray(); }
 		public AnimationState this[string stateName] { get { return states.FirstOrDefault(s => s.name == stateName); } }
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
