@@ -65,9 +65,9 @@ namespace UnityEngine
 		/// <summary>Builds a prefab: objects made inside build stay out of the scene until copied.</summary>
 		public static GameObject RegisterPrefab(string path, Func<GameObject> build)
 		{
-			buildingPrefab = true;
-			try { var go = build(); prefabs[path] = go; return go; }
-			finally { buildingPrefab = false; }
+			var go = Prefab(build);
+			prefabs[path] = go;
+			return go;
 		}
 
 		public static GameObject Prefab(Func<GameObject> build)
@@ -472,7 +472,7 @@ namespace UnityEngine
 			for (var t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly)
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
 						continue;
 					object value = f.GetValue(from);
 					if (value is ICollection && !(value is Array))
@@ -492,7 +492,7 @@ namespace UnityEngine
 				return mapped;
 			var array = value as Array;
 			if (array == null)
-				return value is string || value is Delegate || value == null || !value.GetType().IsClass || !value.GetType().IsSerializable ? value : memberwiseClone.Invoke(value, null);
+				return value is string || value is Delegate || value == null || !value.GetType().IsClass || !value.GetType().IsDefined(typeof(SerializableAttribute), false) ? value : memberwiseClone.Invoke(value, null);
 			var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
 			for (int i = 0; i < array.Length; i++)
 				copy.SetValue(Map(array.GetValue(i), map), i);
