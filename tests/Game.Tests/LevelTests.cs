@@ -128,7 +128,7 @@ public class LevelTests : GameTest
 		string fell = Do("hit Head 5");
 		Assert.Contains("Sound body-hit", fell);
 		Assert.Contains("Sound ooh", fell);
-		Do("frames 50");
+		Do("frames 60");
 		Assert.Equal(0.7f, Time.timeScale);
 		var joints = root.parent.GetComponentsInChildren<Joint>();
 		Assert.DoesNotContain(joints, j => j.connectedBody.gameObject.layer == Const.Bike);
