@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f;
 		public bool orthographic;
 		public int cullingMask = -1;
 
@@ -115,7 +115,6 @@ namespace UnityEngine
 			if (clip)
 				Host.Write("Sound " + clip.name + (volume * AudioListener.volume > 0 ? "" : " (silent)"));
 		}
-		public void Stop() { isPlaying = false; }
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{

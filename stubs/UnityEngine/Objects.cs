@@ -219,10 +219,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTransform ? Vector3.Scale(parentTransform.lossyScale, localScale) : localScale; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Transform root { get { return parentTransform ? parentTransform.root : this; } }
-		public int childCount { get { return children.Count; } }
 
 		public Transform parent
 		{
@@ -255,8 +252,6 @@ namespace UnityEngine
 			Vector3 d = Quaternion.Inverse(rotation) * (point - position), s = lossyScale;
 			return new Vector3(Divide(d.x, s.x), Divide(d.y, s.y), Divide(d.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 
