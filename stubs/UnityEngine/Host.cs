@@ -114,6 +114,7 @@ namespace UnityEngine
 			pendingFrame = frame;
 		}
 
+		/// <summary>Runs build, then wakes what it made, as a scene load or a copy does.</summary>
 		static void Build(Action build)
 		{
 			var outer = deferred;
@@ -216,7 +217,7 @@ namespace UnityEngine
 			Write(line);
 		}
 
-		static void Broadcast(string message, object value = null)
+		static void Broadcast(string message)
 		{
 			foreach (var go in SceneObjects())
 				if (go.activeSelf)
@@ -224,7 +225,7 @@ namespace UnityEngine
 						if (b.enabled && b.awoken && b.started != (message == "Start"))
 						{
 							b.started = true;
-							Call(b, message, value);
+							Call(b, message, null);
 						}
 		}
 
@@ -386,9 +387,10 @@ namespace UnityEngine
 			var touches = new List<Touch>();
 			foreach (var t in hostTouches.ToArray())
 			{
-				t.position += t.age == 0 ? Vector2.zero : t.delta;
-				var phase = t.frames == 1 ? TouchPhase.Ended : t.age == 0 ? TouchPhase.Began : t.delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
-				touches.Add(new Touch { fingerId = hostTouches.IndexOf(t), position = t.position, deltaPosition = t.age == 0 ? Vector2.zero : t.delta, phase = phase });
+				var delta = t.age == 0 ? Vector2.zero : t.delta;
+				t.position += delta;
+				var phase = t.frames == 1 ? TouchPhase.Ended : t.age == 0 ? TouchPhase.Began : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+				touches.Add(new Touch { fingerId = hostTouches.IndexOf(t), position = t.position, deltaPosition = delta, phase = phase });
 				t.age++;
 				if (--t.frames == 0)
 					hostTouches.Remove(t);
@@ -416,10 +418,8 @@ namespace UnityEngine
 			var source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<KeyValuePair<Component, Component>>();
-			var outer = deferred;
-			var list = deferred = new List<Component>();
-			GameObject copy;
-			try
+			GameObject copy = null;
+			Build(() =>
 			{
 				copy = CloneTree(source, null, map, pairs);
 				foreach (var p in pairs)
@@ -430,10 +430,7 @@ namespace UnityEngine
 					copy.transform.position = position.Value;
 					copy.transform.rotation = rotation.Value;
 				}
-			}
-			finally { deferred = outer; }
-			foreach (var c in list)
-				Wake(c);
+			});
 			return original is GameObject ? copy : (Object)map[original];
 		}
 
