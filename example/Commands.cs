@@ -1,6 +1,7 @@
 // The player's side of the example: typed commands that run frames, hold keys and touches, press
 // controls, send contacts and print the screen.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -66,23 +67,31 @@ public static class Commands
 			case "hit":
 				var hit = Active(args[0]);
 				float force = Float(args, 1);
-				hit.SendMessage("OnCollisionEnter", Contact(hit, Other(args, 2, false), new Vector3(0, force, 0), 0), SendMessageOptions.DontRequireReceiver);
+				hit.SendMessage("OnCollisionEnter", Contact(hit, Other(args, 2, false), new Vector3(0, force, 0)), SendMessageOptions.DontRequireReceiver);
 				Host.Frame();
 				break;
 			case "contact":
 				var body = Active(args[0]);
 				var ground = Other(args, 3, false);
+				var carried = body.transform.root;
+				var bike = carried.GetComponentsInChildren<Rigidbody>().FirstOrDefault();
 				int frames = Int(args, 1, 1);
 				float dz = args.Length > 2 ? Float(args, 2) : 0;
 				for (int i = 0; i < frames && Host.Running; i++)
 				{
-					var contact = Contact(body, ground, Vector3.zero, dz * i);
+					var contact = Contact(body, ground, Vector3.zero);
 					contact.relativeVelocity = new Vector3(0, 0, dz / Host.FrameTime);
+					if (bike)
+						bike.velocity = contact.relativeVelocity;
 					body.SendMessage(i == 0 ? "OnCollisionEnter" : "OnCollisionStay", contact, SendMessageOptions.DontRequireReceiver);
+					carried.position += new Vector3(0, 0, dz);
 					Host.Frame();
 				}
-				body.SendMessage("OnCollisionExit", Contact(body, ground, Vector3.zero, dz * frames), SendMessageOptions.DontRequireReceiver);
+				body.SendMessage("OnCollisionExit", Contact(body, ground, Vector3.zero), SendMessageOptions.DontRequireReceiver);
 				break;
+			case "pause": Host.Broadcast("OnApplicationPause", args[0] == "on"); break;
+			case "focus": Host.Broadcast("OnApplicationFocus", args[0] == "on"); break;
+			case "orient": Input.deviceOrientation = (DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), args[0]); break;
 			case "turn":
 				var turned = Active(args[0]).transform;
 				for (int i = 0; i < Int(args, 2, 1) && Host.Running; i++)
@@ -101,12 +110,22 @@ public static class Commands
 	static int Int(string[] args, int index, int otherwise) { return args.Length > index ? int.Parse(args[index], CultureInfo.InvariantCulture) : otherwise; }
 	static float Float(string[] args, int index) { return float.Parse(args[index], CultureInfo.InvariantCulture); }
 
+	/// <summary>The active object NAME, or with NAME@N the Nth of that name, in the order show lists them.</summary>
 	static GameObject Active(string name)
 	{
-		var go = Host.Find(name);
+		int at = name.LastIndexOf('@');
+		int n = at > 0 ? int.Parse(name.Substring(at + 1), CultureInfo.InvariantCulture) : 1;
+		var go = Host.SceneRoots().SelectMany(Listed).Where(g => g.name == (at > 0 ? name.Substring(0, at) : name)).Skip(n - 1).FirstOrDefault();
 		if (!go)
 			throw new ArgumentException("No active object " + name);
 		return go;
+	}
+
+	static IEnumerable<GameObject> Listed(Transform t)
+	{
+		if (!t.gameObject.active)
+			return Enumerable.Empty<GameObject>();
+		return new[] { t.gameObject }.Concat(t.Cast<Transform>().SelectMany(Listed));
 	}
 
 	/// <summary>The collider of the named object, or of the bike (triggers) or the ground (hits).</summary>
@@ -124,11 +143,10 @@ public static class Commands
 		return Active("Ground").collider;
 	}
 
-	/// <summary>A contact on the ground under the object, moved along z.</summary>
-	static Collision Contact(GameObject go, Collider other, Vector3 impact, float dz)
+	/// <summary>A contact on the ground under the object.</summary>
+	static Collision Contact(GameObject go, Collider other, Vector3 impact)
 	{
-		var point = go.transform.position + new Vector3(0, 0, dz);
-		var contact = new ContactPoint { point = point, normal = Vector3.up, thisCollider = go.GetComponent<Collider>(), otherCollider = other };
+		var contact = new ContactPoint { point = go.transform.position, normal = Vector3.up, thisCollider = go.GetComponent<Collider>(), otherCollider = other };
 		return new Collision { collider = other, impactForceSum = impact, relativeVelocity = impact, contacts = new[] { contact } };
 	}
 
@@ -140,6 +158,8 @@ public static class Commands
 			Show(root, root.parent ? root.parent.name + "/" : "");
 		foreach (var label in Host.Labels)
 			Host.Write("  label: " + label);
+		Host.Write(string.Format(CultureInfo.InvariantCulture, "  orientation {0}, sleep {1}, LOD {2}, time scale {3}, volume {4}",
+			Screen.orientation, Screen.sleepTimeout, Shader.globalMaximumLOD, Time.timeScale, AudioListener.volume));
 	}
 
 	static void Show(Transform t, string path)

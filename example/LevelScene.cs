@@ -112,6 +112,8 @@ public static class LevelScene
 		c.exitCollider = Pad(c.continueButton, "Exit", 0, -1.5f);
 		c.tapSource = c.gameObject.AddComponent<AudioSource>();
 		c.tapSource.clip = Scenes.Clip("tap");
+		c.tapSource.playOnAwake = false;
+		c.gameObject.AddComponent<EffectsMute>();
 		c.music = Scenes.Clip("level-music");
 		c.selectClip = Scenes.Clip("select");
 		c.acceleratorUI = acceleratorUI;

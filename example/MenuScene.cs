@@ -25,12 +25,12 @@ public static class MenuScene
 
 		// Localized comes first, so it reads every panel before the manager hides all but "main";
 		// the dialog scripts sit here, where they stay active while their panels are hidden.
+		// Each panel keys its own controls with an XPPanel, the choosers' on the grid they rebuild.
 		var menu = Obj("Menu", cam, 0, 0, 2);
 		menu.AddComponent<Localized>();
 		menu.AddComponent<UIPanelManager>();
 		var callForAction = menu.AddComponent<CallForAction>();
 		var choice = menu.AddComponent<ChoiseControl>();
-		menu.AddComponent<XPPanel>().selectClip = Clip("Select");
 		var move = menu.AddComponent<MovePanels>();
 		var yesNo = menu.AddComponent<YesNoPanel>();
 		var box = menu.AddComponent<MessageBox>();
@@ -132,6 +132,8 @@ public static class MenuScene
 	{
 		var panel = Obj(name, menu, x);
 		panel.AddComponent<UIPanel>();
+		if (name != "Packages" && name != "Levels")
+			panel.AddComponent<XPPanel>().selectClip = Clip("Select");
 		return panel;
 	}
 
@@ -165,6 +167,7 @@ public static class MenuScene
 		grid.transform.localScale = Vector3.one * 0.04f;
 		next = Sender(grid, "Next", "Next", "Next", null, 150, -95);
 		prev = Sender(grid, "Prev", "Prev", "Prev", null, -150, -95);
+		grid.AddComponent<XPPanel>().selectClip = Clip("Select");
 		return grid.AddComponent<T>();
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Android in-app billing plugin. It answers unpaid: billing is reported as
 // supported, every purchase fails and a restore brings back nothing. It never writes a purchase.
-// Answers come on the next frame, as the store's callbacks would.
+// Answers come on the next frame, as the store's callbacks would; a purchase's a second (50 frames) later.
 using System;
 using UnityEngine;
 
@@ -31,7 +31,7 @@ public static class IABAndroid
 	public static void purchaseProduct(string productId)
 	{
 		Host.Write("Billing: purchase " + productId);
-		Host.Post(() => IABAndroidManager.Failed(productId));
+		Host.Post(() => IABAndroidManager.Failed(productId), 50);
 	}
 
 	public static void restoreTransactions()

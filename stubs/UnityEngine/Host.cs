@@ -26,7 +26,7 @@ namespace UnityEngine
 		internal static bool buildingPrefab;
 		static List<Component> deferred;
 		static List<Coroutine> coroutines = new List<Coroutine>();
-		static List<Action> posted = new List<Action>();
+		static List<KeyValuePair<Action, int>> posted = new List<KeyValuePair<Action, int>>();
 		internal static List<WWW> downloads = new List<WWW>();
 		static string pendingScene;
 		static AsyncOperation pendingOperation;
@@ -77,8 +77,8 @@ namespace UnityEngine
 			finally { buildingPrefab = false; }
 		}
 
-		/// <summary>Runs an action at the start of the next frame, as a plug-in's callback would come.</summary>
-		public static void Post(Action action) { posted.Add(action); }
+		/// <summary>Runs an action at the start of a later frame, as a plug-in's callback would come.</summary>
+		public static void Post(Action action, int frames = 1) { posted.Add(new KeyValuePair<Action, int>(action, frame + frames)); }
 
 		public static void Write(string line) { Log.WriteLine(line); }
 
@@ -137,6 +137,9 @@ namespace UnityEngine
 
 		static void Wake(Component c)
 		{
+			var source = c as AudioSource;
+			if (source != null && source.playOnAwake && source.clip && c.gameObject.activeSelf)
+				source.Play();
 			var b = c as MonoBehaviour;
 			if (b == null || b.awoken || b.destroyed || !c.gameObject.activeSelf)
 				return;
@@ -217,7 +220,8 @@ namespace UnityEngine
 			Write(line);
 		}
 
-		static void Broadcast(string message)
+		/// <summary>Sends a message, with its value, to every active behaviour of the scene.</summary>
+		public static void Broadcast(string message, object value = null)
 		{
 			foreach (var go in SceneObjects())
 				if (go.activeSelf)
@@ -225,7 +229,7 @@ namespace UnityEngine
 						if (b.enabled && b.awoken && b.started != (message == "Start"))
 						{
 							b.started = true;
-							Call(b, message, null);
+							Call(b, message, value);
 						}
 		}
 
@@ -330,10 +334,10 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			ReadInput();
 			downloads.RemoveAll(w => w.Advance());
-			foreach (var action in posted.ToArray())
+			foreach (var action in posted.Where(p => p.Value <= frame).ToArray())
 			{
 				posted.Remove(action);
-				action();
+				action.Key();
 			}
 			Broadcast("Start");
 			fixedTime += Time.deltaTime;

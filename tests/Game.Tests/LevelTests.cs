@@ -62,12 +62,8 @@ public class LevelTests : GameTest
 		Assert.Contains("Sound bike-hit", Do("hit Bike 5"));
 		Do("frames 50", "touch Jump", "frames 2");
 		Assert.True(Rider.root.velocity.y < 0);
-		var camera = Camera.main.transform;
-		Bike.transform.parent.position += new Vector3(0, 0, 20);
-		Do("frames 100");
-		Assert.True(Mathf.Abs(camera.position.z - Bike.transform.position.z) < 0.5f);
-		Bike.rigidbody.velocity = new Vector3(0, 0, 10);
-		Assert.DoesNotContain("Sound cry", Do("frames 95"));
+		Assert.DoesNotContain("Sound cry", Do("contact RearWheel 50 0.2", "frames 95"));
+		Assert.True(Mathf.Abs(Camera.main.transform.position.z - Bike.transform.position.z) < 0.5f);
 		Assert.Contains("Sound cry", Do("frames 10"));
 	}
 
@@ -245,12 +241,14 @@ public class LevelTests : GameTest
 		Assert.Equal(2.5f, swing.transform.position.y);
 		Assert.True(Camera.main.transform.rotation == Get("Sky").transform.rotation);
 		var stream = Get("Stream").audio;
+		Assert.Contains("Sound stream", output.ToString());
 		Assert.Equal(1, stream.volume);
 		UserPrefs.Effects = false;
 		Effects.NeedUpdate();
 		Do("frames 1");
 		Assert.Equal(0, stream.volume);
 		Assert.DoesNotContain("Sound bike-hit", Do("hit Bike 5"));
+		Assert.Contains("Sound tap (silent)", Do("touch Pause"));
 	}
 
 	[Fact]

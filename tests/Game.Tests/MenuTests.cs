@@ -66,12 +66,8 @@ public class MenuTests : GameTest
 		Assert.Contains("Levels/Grid/LevelButton(Clone) \"1\"", Do("tap Play", "frames 6", "show"));
 		Menu();
 		Assert.Contains("Packages/Grid/PackButton(Clone) \"Pack 2\"", Do("tap Play", "frames 6", "show"));
-		Input.deviceOrientation = DeviceOrientation.LandscapeRight;
-		Do("frames 1");
-		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
-		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
-		Do("frames 1");
-		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+		Assert.Contains("orientation LandscapeRight,", Do("orient LandscapeRight", "frames 1", "show"));
+		Assert.Contains("orientation LandscapeLeft,", Do("orient LandscapeLeft", "frames 1", "show"));
 		var plays = Regex.Matches(Do("frames 300"), "Rider plays (\\w+)");
 		Assert.True(plays.Count >= 2);
 		Assert.NotEqual(plays[0].Groups[1].Value, plays[1].Groups[1].Value);
@@ -82,6 +78,7 @@ public class MenuTests : GameTest
 		Assert.Equal("MenuMusic", Tune().clip.name);
 		Assert.Equal(0.5f, Tune().volume, 1);
 		Assert.True(Tune().isPlaying, "the menu music is never played");
+		Assert.Contains("Sound EngineIdle", output.ToString());
 	}
 
 	[Fact]
@@ -131,9 +128,8 @@ public class MenuTests : GameTest
 		Levels();
 		Press(Level(3).gameObject);
 		Assert.Contains("Do you want to buy the full version?", Do("show Question"));
-		Press(Host.Find("Yes"));
-		Assert.Contains("Waiting/Text \"Please wait...\"", Do("show"));
-		Assert.Contains("Billing: purchase " + pack1, output.ToString());
+		Assert.Contains("Billing: purchase " + pack1, Do("tap Yes"));
+		Assert.Contains("Waiting/Text \"Please wait...\"", Do("frames 48", "show"));
 		Assert.Contains("Message/Text \"Your purchase has been failed.\"", Do("frames 1", "show Message"));
 		Assert.Contains("Levels/Grid", Do("tap OK", "show"));
 		Raise("purchaseSucceededEvent", pack1);
@@ -297,8 +293,8 @@ public class MenuTests : GameTest
 		Assert.Contains("main/Play \"Play\" red", Do("key DownArrow", "show main"));
 		Assert.Contains("Sound Select", output.ToString());
 		Assert.Contains("Corner/Info \"Info\" red", Do("key UpArrow", "show main"));
-		Assert.Contains("Packages/Back", Do("key DownArrow", "key Return", "frames 6", "show"));
-		Assert.Contains("Levels/Grid", Do("key DownArrow", "key DownArrow", "key joystick button 0", "show"));
+		Assert.Contains("Grid/PackButton(Clone) \"Pack 1\" red", Do("key DownArrow", "key Return", "frames 6", "show"));
+		Assert.Contains("Levels/Grid", Do("key joystick button 0", "show"));
 
 		Menu();
 		Assert.DoesNotContain("red", Do("key DownArrow", "show main"));

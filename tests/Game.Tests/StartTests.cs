@@ -52,18 +52,14 @@ public class StartTests : GameTest
 	public void OnlyTheFirstAppSurvivesWithItsSettings()
 	{
 		Start("Loader", "--screen", "1024x768");
-		Do("frames 1");
+		Assert.Contains("sleep 180, LOD 100,", Do("frames 1", "show"));
 		var app = App.SharedApp;
-		Assert.Equal(100, Shader.globalMaximumLOD);
-		Assert.Equal(180f, Screen.sleepTimeout);
 		Do("frames 70");
 		Application.LoadLevel("Loader");
 		Do("frames 2");
 		Assert.Same(app, Object.FindObjectsOfType(typeof(App)).Single());
-		app.SendMessage("OnApplicationFocus", false);
-		Assert.Equal(15f, Screen.sleepTimeout);
-		app.SendMessage("OnApplicationPause", true);
-		Assert.Equal(180f, Screen.sleepTimeout);
+		Assert.Contains("sleep 15,", Do("focus off", "show"));
+		Assert.Contains("sleep 180,", Do("pause on", "show"));
 		PlayerPrefs.SetInt("kept", 1);
 		Do("quit");
 		Assert.Contains("\"kept\":1", System.IO.File.ReadAllText("PlayerPrefs.json"));
