@@ -20,8 +20,10 @@ public static class Commands
 		{
 			Execute(words[0], words.Skip(1).ToArray());
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		catch (Exception e)
 		{
+			if (!(e is ArgumentException || e is FormatException || e is IndexOutOfRangeException))
+				throw;
 			Host.Write("Error: " + e.Message);
 		}
 		return Host.Running;

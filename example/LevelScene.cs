@@ -22,7 +22,7 @@ public static class LevelScene
 
 		var ground = Scenes.Obj("Ground", (GameObject)null, 0, -0.5f, 50);
 		ground.layer = Const.Land;
-		var road = Scenes.Box(ground, new Vector3(20, 1, 120));
+		Scenes.Box(ground, new Vector3(20, 1, 120));
 
 		var start = Trigger("PointStart", 0, 0, 0).AddComponent<PointStart>();
 		start.line = Scenes.Obj("StartLine", start, 0, 1).transform;
@@ -86,18 +86,6 @@ public static class LevelScene
 		stream.loop = true;
 		stream.gameObject.AddComponent<EffectsMute>();
 		Scenes.Obj("Road").AddComponent<Bezier>().points = new[] { 0, 2, 5, 3, 0, -1, 0 }.Select((y, i) => new Vector3(0, y, i * 100 / 6f)).ToArray();
-
-		var landscape = Scenes.Obj("Landscape").AddComponent<Landscape>();
-		landscape.roadMaterial = new Material { name = "road" };
-		landscape.offroadMaterial = new Material { name = "grass" };
-		landscape.wallMaterial = new Material { name = "rock" };
-		Scenes.Obj("Rump").AddComponent<Rump>().ground = road;
-		var fence = Scenes.Obj("Fence", (GameObject)null, 6).AddComponent<Fence>();
-		fence.pole = Scenes.Obj("Pole", fence);
-		fence.planks = Scenes.Obj("Planks", fence);
-		fence.road = road;
-		Scenes.Obj("Offset").AddComponent<Offset>().target = sky.transform;
-		Scenes.Obj("KeepRotation").AddComponent<KeepRotation>();
 
 		var label = Gui("LevelLabel", null, 0, 1004, 10);
 		label.AddComponent<SpriteText>();

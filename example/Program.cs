@@ -12,8 +12,10 @@ public static class Program
 		{
 			Scenes.Configure(args);
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		catch (Exception e)
 		{
+			if (!(e is ArgumentException || e is FormatException || e is IndexOutOfRangeException))
+				throw;
 			Console.Error.WriteLine(e.Message);
 			Console.Error.WriteLine("usage: dotnet run --project example -- [--language NAME] [--device MODEL] [--screen WxH] [--resources DIR]");
 			return 2;

@@ -1,7 +1,7 @@
 // Stand-in for the Android ads plugin: keeps one banner, printing each step; screen density 1.
 using UnityEngine;
 
-public enum AdMobAndroidAd { Banner, IABBanner, IABMediumRectangle, IABLeaderboard }
+public enum AdMobAndroidAd { Banner }
 
 public static class AdMobAndroid
 {

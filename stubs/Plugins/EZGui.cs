@@ -6,26 +6,24 @@ using UnityEngine;
 
 public struct POINTER_INFO
 {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, DRAG }
+	public enum INPUT_EVENT { PRESS }
 	public INPUT_EVENT evt;
 }
 
+/// <summary>A font; text is not drawn here, so it keeps nothing of its asset.</summary>
 public class SpriteFont
 {
-	public TextAsset asset;
-	public SpriteFont(TextAsset asset) { this.asset = asset; }
+	public SpriteFont(TextAsset asset) { }
 }
 
 public class SpriteText : MonoBehaviour
 {
 	public string text = "";
 	public Color color = Color.white;
-	public SpriteFont font;
-	public Material fontMaterial;
 
 	public string Text { get { return text; } set { text = value; } }
 	public void SetColor(Color c) { color = c; }
-	public void SetFont(SpriteFont newFont, Material material) { font = newFont; fontMaterial = material; }
+	public void SetFont(SpriteFont newFont, Material material) { }
 }
 
 public class UIPanelBase : MonoBehaviour { }
@@ -92,13 +90,13 @@ public class UIPanelManager : MonoBehaviour
 public class AutoSpriteControlBase : MonoBehaviour
 {
 	public bool controlIsEnabled = true;
-	public Color color = Color.white;
 	/// <summary>The script whose method a press calls.</summary>
 	public MonoBehaviour target;
 	public string methodToInvoke;
 
 	public SpriteText spriteText { get { return GetComponent<SpriteText>(); } }
-	public void SetColor(Color c) { color = c; }
+	/// <summary>The control's sprite is not drawn here; its SpriteText keeps the colour that show prints.</summary>
+	public void SetColor(Color c) { }
 
 	public virtual void OnInput(POINTER_INFO ptr)
 	{
@@ -115,7 +113,7 @@ public class AutoSpriteControlBase : MonoBehaviour
 
 public class UIButton : AutoSpriteControlBase
 {
-	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
+	public enum CONTROL_STATE { NORMAL, DISABLED }
 	public CONTROL_STATE state;
 
 	public string Text

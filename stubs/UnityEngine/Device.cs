@@ -8,6 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 
@@ -34,14 +36,13 @@ namespace UnityEngine
 		internal static void Reset() { deltaTime = time = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
 	}
 
-	public enum KeyCode { None, Space, Return, Escape, Pause, UpArrow, DownArrow, LeftArrow, RightArrow }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Space, Return, Escape, Pause, UpArrow, DownArrow, LeftArrow, RightArrow }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Unknown, LandscapeLeft, LandscapeRight }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -91,7 +92,7 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get; set; }
 		public static string deviceName { get { return Environment.MachineName; } }
-		public static string deviceUniqueIdentifier { get { return ((uint)Environment.MachineName.GetHashCode()).ToString("x8"); } }
+		public static string deviceUniqueIdentifier { get { return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); } }
 		public static int graphicsDeviceID { get { return 0; } }
 		public static int graphicsMemorySize { get { return 0; } }
 		public static int graphicsPixelFillrate { get { return 0; } }

@@ -394,7 +394,7 @@ namespace UnityEngine
 				var delta = t.age == 0 ? Vector2.zero : t.delta;
 				t.position += delta;
 				var phase = t.frames == 1 ? TouchPhase.Ended : t.age == 0 ? TouchPhase.Began : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
-				touches.Add(new Touch { fingerId = hostTouches.IndexOf(t), position = t.position, deltaPosition = delta, phase = phase });
+				touches.Add(new Touch { position = t.position, deltaPosition = delta, phase = phase });
 				t.age++;
 				if (--t.frames == 0)
 					hostTouches.Remove(t);

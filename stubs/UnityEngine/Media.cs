@@ -83,7 +83,6 @@ namespace UnityEngine
 		public Mesh mesh
 		{
 			get { return sharedMesh ?? (sharedMesh = new Mesh { name = name }); }
-			set { sharedMesh = value; }
 		}
 	}
 
@@ -162,7 +161,6 @@ namespace UnityEngine
 		public string queued;
 
 		public void AddClip(AnimationClip clip, string newName) { states = states.Append(new AnimationState { name = newName, length = clip.length }).ToArray(); }
-		public AnimationState this[string stateName] { get { return states.FirstOrDefault(s => s.name == stateName); } }
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		public void CrossFade(string animation, float fadeLength)

@@ -7,21 +7,18 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration }
 
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		None = 0, FreezePositionX = 2, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112
 	}
 
 	public struct LayerMask
 	{
 		public int value;
 		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-		public static implicit operator int(LayerMask mask) { return mask.value; }
 	}
 
 	public class PhysicMaterial : Object { }
@@ -30,9 +27,9 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public Vector3 inertiaTensor = Vector3.one;
-		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+		public float drag, angularDrag = 0.05f, maxAngularVelocity = 7;
 		public RigidbodyConstraints constraints;
-		[NonSerialized] Vector3 acceleration, angularAcceleration, velocityChange, angularChange;
+		[NonSerialized] Vector3 acceleration, angularAcceleration;
 		[NonSerialized] bool sleeping;
 
 		public bool freezeRotation
@@ -45,24 +42,16 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			sleeping = false;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-				force /= mass;
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-				acceleration += force;
-			else
-				velocityChange += force;
+			acceleration += force;
 		}
 
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			sleeping = false;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
+			if (mode == ForceMode.Force)
 				torque = new Vector3(torque.x / inertiaTensor.x, torque.y / inertiaTensor.y, torque.z / inertiaTensor.z);
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-				angularAcceleration += torque;
-			else
-				angularChange += torque;
+			angularAcceleration += torque;
 		}
 
 		public void AddExplosionForce(float force, Vector3 position, float radius)
@@ -80,14 +69,14 @@ namespace UnityEngine
 		{
 			if (!sleeping)
 			{
-				velocity = (velocity + acceleration * dt + velocityChange) * Mathf.Max(0, 1 - drag * dt);
-				angularVelocity = (angularVelocity + angularAcceleration * dt + angularChange) * Mathf.Max(0, 1 - angularDrag * dt);
+				velocity = (velocity + acceleration * dt) * Mathf.Max(0, 1 - drag * dt);
+				angularVelocity = (angularVelocity + angularAcceleration * dt) * Mathf.Max(0, 1 - angularDrag * dt);
 				if (angularVelocity.magnitude > maxAngularVelocity)
 					angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 				velocity = Free(velocity, 2);
 				angularVelocity = Free(angularVelocity, 16);
 			}
-			acceleration = angularAcceleration = velocityChange = angularChange = Vector3.zero;
+			acceleration = angularAcceleration = Vector3.zero;
 		}
 
 		Vector3 Free(Vector3 v, int xFlag)
@@ -102,8 +91,6 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct ContactPoint
@@ -118,13 +105,10 @@ namespace UnityEngine
 		public Vector3 relativeVelocity, impactForceSum;
 		public ContactPoint[] contacts;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 		public PhysicMaterial material;
 
@@ -195,7 +179,7 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders()
 		{
-			return Host.SceneObjects().Where(g => g.activeSelf).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
+			return Host.SceneObjects().Where(g => g.activeSelf).SelectMany(g => g.GetComponents<Collider>());
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray, float distance)
@@ -236,12 +220,12 @@ namespace UnityEngine
 
 	public struct JointSpring
 	{
-		public float spring, damper, targetPosition;
+		public float targetPosition;
 	}
 
 	public struct SoftJointLimit
 	{
-		public float limit, spring, damper, bounciness;
+		public float limit, spring, damper;
 	}
 
 	public class Joint : Component

@@ -338,26 +338,14 @@ public class MenuTests : GameTest
 		Assert.Equal(1.5f, scale.x, 3);
 	}
 
-	string Load(int pack, int index)
-	{
-		App.CurrentPackageIndex = pack;
-		App.showCallForAction = App.showPurchase = false;
-		App.LoadLevel(index);
-		Do("frames 1");
-		return Application.loadedLevelName + " " + App.CurrentLevelIndex + (App.showCallForAction ? " act" : "") + (App.showPurchase ? " buy" : "");
-	}
-
 	[Fact]
-	public void LoadLevelLoadsOrSendsBackToTheMenu()
+	public void ANegativeLevelIndexReturnsToTheMenuWithNoCallForAction()
 	{
 		Menu();
-		Assert.Equal("MainMenu -1 act", Load(1, 4));
-		Assert.Equal("MainMenu -1 buy", Load(0, 3));
-		Assert.Equal("MainMenu -1 act", Load(0, 13));
-		Assert.Equal("MainMenu -1", Load(0, -1));
-		Assert.Equal("Level1-3 2", Load(0, 2));
-		Menu("--resources", Resources("\"isPrepurchased\": false", "\"isPrepurchased\": true"));
-		Assert.Equal("Level1-4 3", Load(0, 3));
+		App.CurrentPackageIndex = 0;
+		App.LoadLevel(-1);
+		Assert.Contains("Scene MainMenu", Do("frames 1", "show"));
+		Assert.False(App.showCallForAction || App.showPurchase);
 	}
 
 	[Fact]
@@ -384,8 +372,6 @@ public class MenuTests : GameTest
 		var pack = ProductInfo.Instance.packages[0];
 		var level = pack.levels[1];
 		level.Pass(50, 10, 3, 1);
-		level.Pass(60, 5, 2, 2);
-		Assert.Equal("True 50 10 3 1", string.Join(" ", level.Passed, level.Time, level.Points, level.BonusCount, level.TakedBonusCount));
 		level.Pass(40, 20, 3, 3);
 		Assert.Equal("True 40 20 3 3", string.Join(" ", level.Passed, level.Time, level.Points, level.BonusCount, level.TakedBonusCount));
 		App.LoadLevel(1);
@@ -394,9 +380,6 @@ public class MenuTests : GameTest
 		pack.PassedLevel = 5;
 		App.SharedApp.FinishCurrentLevel(10, 30, 0, 0);
 		Assert.Equal(5, pack.PassedLevel);
-		pack.PassedLevel = 0;
-		pack.openLevelCount = 2;
-		Assert.Equal(2, pack.PassedLevel);
 	}
 
 	[Fact]

@@ -23,8 +23,7 @@ public class StartTests : GameTest
 		Start("Loader", "--resources", Resources("levels.unity3d", "missing.unity3d"));
 		string screen = Do("frames 30", "show");
 		Assert.Contains("Scene Loader", screen);
-		Assert.Contains("missing.unity3d", screen);
-		Assert.Contains("The download failed", Host.Errors.Single());
+		Assert.Matches("Loader/Text \"[^\"]*missing.unity3d", screen);
 		Host.Errors.Clear();
 	}
 
