@@ -1,7 +1,6 @@
 // The player's side of the example: typed commands that run frames, hold keys and touches, press
 // controls, send contacts and print the screen.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -117,17 +116,10 @@ public static class Commands
 	{
 		int at = name.LastIndexOf('@');
 		int n = at > 0 ? int.Parse(name.Substring(at + 1), CultureInfo.InvariantCulture) : 1;
-		var go = Host.SceneRoots().SelectMany(Listed).Where(g => g.name == (at > 0 ? name.Substring(0, at) : name)).Skip(n - 1).FirstOrDefault();
+		var go = Host.Find(at > 0 ? name.Substring(0, at) : name, n);
 		if (!go)
 			throw new ArgumentException("No active object " + name);
 		return go;
-	}
-
-	static IEnumerable<GameObject> Listed(Transform t)
-	{
-		if (!t.gameObject.active)
-			return Enumerable.Empty<GameObject>();
-		return new[] { t.gameObject }.Concat(t.Cast<Transform>().SelectMany(Listed));
 	}
 
 	/// <summary>The collider of the named object, or of the bike (triggers) or the ground (hits).</summary>

@@ -25,7 +25,6 @@ public static class MenuScene
 
 		// Localized comes first, so it reads every panel before the manager hides all but "main";
 		// the dialog scripts sit here, where they stay active while their panels are hidden.
-		// Each panel keys its own controls with an XPPanel, the choosers' on the grid they rebuild.
 		var menu = Obj("Menu", cam, 0, 0, 2);
 		menu.AddComponent<Localized>();
 		menu.AddComponent<UIPanelManager>();
@@ -128,6 +127,8 @@ public static class MenuScene
 		move.translation = new Vector3(-20, 0, 0);
 	}
 
+	/// <summary>A panel of the manager, with the XPPanel that keys its controls; the choosers'
+	/// XPPanel is on the grid that they rebuild.</summary>
 	static GameObject Panel(GameObject menu, string name, float x)
 	{
 		var panel = Obj(name, menu, x);

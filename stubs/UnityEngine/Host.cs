@@ -86,7 +86,15 @@ namespace UnityEngine
 
 		public static Transform[] SceneRoots() { return SceneObjects().Where(g => !g.transform.parent).Select(g => g.transform).ToArray(); }
 
-		public static GameObject Find(string name) { return SceneObjects().FirstOrDefault(g => g.activeSelf && g.name == name); }
+		/// <summary>The Nth active object of that name, in the order of the scene's tree, as show lists them.</summary>
+		public static GameObject Find(string name, int n = 1) { return SceneRoots().SelectMany(Listed).Where(g => g.name == name).Skip(n - 1).FirstOrDefault(); }
+
+		static IEnumerable<GameObject> Listed(Transform t)
+		{
+			if (!t.gameObject.activeSelf)
+				return Enumerable.Empty<GameObject>();
+			return new[] { t.gameObject }.Concat(t.children.SelectMany(Listed));
+		}
 
 		public static void Hold(string key, int frames) { keys[key] = Math.Max(1, frames); fresh.Add(key); }
 		public static void Touch(Vector2 position, Vector2 delta, int frames) { hostTouches.Add(new HostTouch { position = position, delta = delta, frames = Math.Max(1, frames) }); }
