@@ -26,7 +26,7 @@ public class AnimatedRider : MonoBehaviour
             do
             {
                 state = states[UnityEngine.Random.Range(0, states.Count)];
-            } while (state.enabled);
+            } while (state.enabled && states.Exists(s => !s.enabled));
 
             animation.CrossFade(state.name, 1.5f);
             yield return new WaitForSeconds(state.length * 0.85f);

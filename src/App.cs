@@ -176,7 +176,7 @@ public class App : MonoBehaviour {
     }
 
     protected void OnApplicationPause(bool pause) {
-        if (pause) {
+        if (!pause) {
             Screen.sleepTimeout = 180f;
         } else {
             Screen.sleepTimeout = 15f;

@@ -5,6 +5,7 @@ public class Bonus : MonoBehaviour {
 	public AudioClip clip;
 	public ParticleEmitter emitterSource;
 	Vector3 origin;
+	bool taken;
 
 	Transform _transform;
 	// Use this for initialization
@@ -14,6 +15,9 @@ public class Bonus : MonoBehaviour {
 	}
 	
 	public void Apply () {
+		if (taken)
+			return;
+		taken = true;
 		Controller.sharedController.OnBonus ();
 		Effects.PlayClipAtPoint (clip, _transform.position);
 		ParticleEmitter e = (ParticleEmitter)Instantiate (emitterSource, _transform.position, Quaternion.identity);

@@ -6,7 +6,8 @@ public class ExplosiveActivator : MonoBehaviour {
 	public float sleepTimer = 5;
 	protected IEnumerator OnTriggerEnter (Collider coll) {
 		yield return new WaitForSeconds (sleepTimer);
-		target.Explode ();
+		if (target)
+			target.Explode ();
 		Destroy (gameObject);
 	}
 }

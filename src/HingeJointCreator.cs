@@ -28,8 +28,8 @@ public class HingeJointCreator : MonoBehaviour
         joint.connectedBody = connectedBody;
         joint.axis = axis;
         joint.anchor = anchor;
-        joint.lowTwistLimit = new SoftJointLimit { limit = 20 };
-        joint.highTwistLimit = new SoftJointLimit { limit = -20 };
+        joint.lowTwistLimit = new SoftJointLimit { limit = -20 };
+        joint.highTwistLimit = new SoftJointLimit { limit = 20 };
         joint.swing1Limit = new SoftJointLimit { limit = 45 };
         joint.swing2Limit = new SoftJointLimit { limit = 45 };
     }

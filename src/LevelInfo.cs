@@ -59,7 +59,7 @@ public class LevelInfo
 			PlayerPrefs.SetInt(openFeintID + "Points", points);
 		}
 
-        if (bonusCount >= BonusCount)
+        if (bonusCount > BonusCount || (bonusCount == BonusCount && takedBonusCount > TakedBonusCount))
         {
             PlayerPrefs.SetInt(openFeintID + "BonusCount", bonusCount);
             PlayerPrefs.SetInt(openFeintID + "TakedBonusCount", takedBonusCount);

@@ -31,6 +31,11 @@ public class Loader : MonoBehaviour {
 		StartCoroutine (updateUI(download));
 		text.Text = "Download levels...";
 		yield return download;
+		if (download.error != null) {
+			message.gameObject.SetActiveRecursively (false);
+			StopCoroutine ("showMessage");
+			yield break;
+		}
         text.Text = "Done!";
 		message.gameObject.SetActiveRecursively (false);
 		StopCoroutine ("showMessage");

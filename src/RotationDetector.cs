@@ -23,12 +23,14 @@ public class RotationDetector : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Every 360 degrees added up counts as one loop, and the rest carries over.
+	/// Every 360 degrees added up one way, less what turns back, counts as one loop, and the rest
+	/// carries over.
 	/// </summary>
 	void Update()
 	{
 		var quat = _transform.rotation;
-		angle += Quaternion.Angle(prev, prev = quat);
+		var turn = Quaternion.Angle(prev, quat);
+		angle += Vector3.Dot(Vector3.Cross(prev * Vector3.forward, quat * Vector3.forward), _transform.right) < 0 ? -turn : turn;
 		prev = quat;
 		
 		if (angle > 360)

@@ -66,6 +66,7 @@ public class Tracker : MonoBehaviour
 			if (current)
 			{
 				Destroy(current.gameObject, 10);
+				Destroy(current.sharedMesh, 10);
 			}	
 			createMeshFilter();
 			// The first contact is added twice, so the stay handler always has two points to

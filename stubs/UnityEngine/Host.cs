@@ -523,11 +523,13 @@ namespace UnityEngine
 				go.transform.SetParent(null);
 				objects.Remove(go);
 			}
-			else
+			else if (obj is Component)
 			{
 				Remove((Component)obj);
 				((Component)obj).gameObject.components.Remove((Component)obj);
 			}
+			else
+				obj.destroyed = true;
 		}
 
 		static void Remove(Component c)

@@ -208,6 +208,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTransform ? Vector3.Scale(parentTransform.lossyScale, localScale) : localScale; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Transform root { get { return parentTransform ? parentTransform.root : this; } }
 
 		public Transform parent

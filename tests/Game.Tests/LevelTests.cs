@@ -1,6 +1,7 @@
 // Jobs 17 to 26: a level of the example as the player rides it, then the rules the level's jobs
 // rest on (points, brake lock, rider pose, tyre tracks, loop count, track curves).
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -85,9 +86,11 @@ public class LevelTests : GameTest
 		Do("frames 20");
 		Assert.NotEqual(1, bonus.position.y);
 		Assert.NotEqual(0, Quaternion.Angle(Quaternion.identity, bonus.rotation));
-		string taken = Do("trigger Bonus1");
+		Get("Bonus1").SendMessage("OnTriggerEnter", Get("FrontWheel").collider, SendMessageOptions.DontRequireReceiver);
+		Do("trigger Bonus1");
+		string taken = output.ToString();
 		Assert.Contains("Sound cry", taken);
-		Assert.Contains("Sound bonus", taken);
+		Assert.Single(Regex.Matches(taken, "Sound bonus"));
 		Assert.Equal(25, Controller.Points);
 		Assert.Null(Get("Bonus1"));
 		var sparks = Get("Sparks(Clone)").GetComponent<ParticleEmitter>();
@@ -234,7 +237,9 @@ public class LevelTests : GameTest
 		Assert.Null(Get("Log").GetComponent<RigidbodySleeper>());
 		Assert.Equal(new Vector3(6, 1, 1), Get("Bridge").rigidbody.inertiaTensor);
 		var swing = Get("Swing");
-		Assert.Equal(Get("Log").rigidbody, swing.GetComponent<CharacterJoint>().connectedBody);
+		var joint = swing.GetComponent<CharacterJoint>();
+		Assert.Equal(Get("Log").rigidbody, joint.connectedBody);
+		Assert.True(joint.lowTwistLimit.limit < joint.highTwistLimit.limit);
 		Assert.Equal(2.5f, swing.transform.position.y);
 		Assert.Equal(0, Quaternion.Angle(Camera.main.transform.rotation, Get("Sky").transform.rotation));
 		var stream = Get("Stream").audio;
@@ -344,6 +349,8 @@ public class LevelTests : GameTest
 		Level();
 		Do("trigger PointStart", "turn Bike 10 19");
 		Assert.Equal(0.4f, Near(Controller.distanceTime));
+		Do("turn Bike -10 19");
+		Assert.Equal(0.78f, Near(Controller.distanceTime));
 	}
 
 	[Fact]

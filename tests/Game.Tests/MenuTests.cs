@@ -79,6 +79,12 @@ public class MenuTests : GameTest
 		Assert.Equal(0.5f, Tune().volume, 1);
 		Assert.True(Tune().isPlaying, "the menu music is never played");
 		Assert.Contains("Sound EngineIdle", output.ToString());
+		Start("MainMenu");
+		var one = Host.Find("Rider").animation;
+		one.states = one.states.Take(1).ToArray();
+		var run = System.Threading.Tasks.Task.Run(() => Do("frames 200"));
+		Assert.True(run.Wait(10000), "a rider with one clip hangs");
+		Assert.Equal(3, Regex.Matches(run.Result, "Rider plays idle").Count);
 	}
 
 	[Fact]
@@ -373,6 +379,7 @@ public class MenuTests : GameTest
 		var level = pack.levels[1];
 		level.Pass(50, 10, 3, 1);
 		level.Pass(40, 20, 3, 3);
+		level.Pass(45, 5, 3, 1);
 		Assert.Equal("True 40 20 3 3", string.Join(" ", level.Passed, level.Time, level.Points, level.BonusCount, level.TakedBonusCount));
 		App.LoadLevel(1);
 		App.SharedApp.FinishCurrentLevel(10, 30, 0, 0);

@@ -24,7 +24,9 @@ public class StartTests : GameTest
 		string screen = Do("frames 30", "show");
 		Assert.Contains("Scene Loader", screen);
 		Assert.Matches("Loader/Text \"[^\"]*missing.unity3d", screen);
-		Host.Errors.Clear();
+		screen = Do("frames 250", "show");
+		Assert.DoesNotContain("Done!", screen);
+		Assert.DoesNotContain("Message", screen);
 	}
 
 	[Fact]
@@ -58,7 +60,7 @@ public class StartTests : GameTest
 		Do("frames 2");
 		Assert.Same(app, Object.FindObjectsOfType(typeof(App)).Single());
 		Assert.Contains("sleep 15,", Do("focus off", "show"));
-		Assert.Contains("sleep 180,", Do("pause on", "show"));
+		Assert.Contains("sleep 180,", Do("pause off", "show"));
 		PlayerPrefs.SetInt("kept", 1);
 		Do("quit");
 		Assert.Contains("\"kept\":1", System.IO.File.ReadAllText("PlayerPrefs.json"));
