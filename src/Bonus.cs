@@ -31,14 +31,14 @@ public class Bonus : MonoBehaviour {
 	}
 
 	protected void OnBecameVisible () {
-		StartCoroutine (animaete());
+		StartCoroutine (animate());
 	}
 
 	protected void OnBecameInvisible () {
 		StopAllCoroutines ();
 	}
 
-	IEnumerator animaete () {
+	IEnumerator animate () {
 		Transform trans = transform;
 		while (true) {
 			_transform.position = origin + new Vector3 (0, Mathf.Sin (Time.time * 2) * 0.3f, 0);

@@ -366,14 +366,14 @@ public class Controller : MonoBehaviour
 		Vector3 normPos = new Vector3(5.0f, 1.0f, 0.0f).normalized;
 		Quaternion rot = Quaternion.AngleAxis(15f, Vector3.up);
 		Camera cam = Camera.main;
-		Transform cameraTransfom = cam.transform;	
+		Transform cameraTransform = cam.transform;	
 		Transform target = bike.transform;
-		if(cameraTransfom && target && bike){
+		if(cameraTransform && target && bike){
 			Vector3 point = target.position;
 			Vector3 pos = target.position + normPos * 3.0f;
-			cameraTransfom.position = pos;
-			Quaternion newRot =  Quaternion.LookRotation(point - cameraTransfom.position) *  rot;
-			cameraTransfom.rotation = newRot;
+			cameraTransform.position = pos;
+			Quaternion newRot =  Quaternion.LookRotation(point - cameraTransform.position) *  rot;
+			cameraTransform.rotation = newRot;
 		}
 	}
 	
@@ -383,13 +383,13 @@ public class Controller : MonoBehaviour
 		Vector3 normPos = new Vector3(5.0f, 1.0f, 0.0f).normalized;
 		Quaternion rot = Quaternion.AngleAxis(15f, Vector3.up);
 		Camera cam = Camera.main;
-		Transform cameraTransfom = cam.transform;
+		Transform cameraTransform = cam.transform;
 		Rigidbody bikeBody = bike.rigidbody;
 		
 		Transform target = bike.transform;
 		float distance = 4.5f;
 		float distanceSpeed = 0.0f;
-		while(cameraTransfom && target && bike){
+		while(cameraTransform && target && bike){
 			Vector3 point = target.position;
 			
 			float normalizedSpeed = Mathf.Min(bikeBody.velocity.magnitude * 0.1f, 2f);
@@ -398,13 +398,13 @@ public class Controller : MonoBehaviour
             distance = Mathf.SmoothDamp(distance, targetDistance, ref distanceSpeed, 1f);
 			
 			Vector3 pos = target.position + normPos * distance;
-			pos.z = Mathf.Lerp(cameraTransfom.position.z, pos.z, Time.fixedDeltaTime * cameraAgilty * 12f);
-			pos.y = Mathf.Lerp(cameraTransfom.position.y, pos.y, Time.fixedDeltaTime * cameraAgilty * 5f);
+			pos.z = Mathf.Lerp(cameraTransform.position.z, pos.z, Time.fixedDeltaTime * cameraAgilty * 12f);
+			pos.y = Mathf.Lerp(cameraTransform.position.y, pos.y, Time.fixedDeltaTime * cameraAgilty * 5f);
 			
-			cameraTransfom.position = pos;
+			cameraTransform.position = pos;
 			
-			Quaternion newRot =  Quaternion.LookRotation(point - cameraTransfom.position) *  rot;
-			cameraTransfom.rotation = newRot;
+			Quaternion newRot =  Quaternion.LookRotation(point - cameraTransform.position) *  rot;
+			cameraTransform.rotation = newRot;
 			
 			yield return new WaitForFixedUpdate();
 		}

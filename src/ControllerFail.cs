@@ -41,15 +41,15 @@ public class ControllerFail : MonoBehaviour
 	private IEnumerator updateCamera(Transform target){
 		Vector3 offset = new Vector3(5.0f, 3.0f, 0.0f);
 		Camera cam = Camera.main;
-		Transform cameraTransfom = cam.transform;
+		Transform cameraTransform = cam.transform;
 		Quaternion rot = Quaternion.AngleAxis(25f, Vector3.up);
 		
-		while(cameraTransfom && target){
+		while(cameraTransform && target){
 			Vector3 pos = target.position + offset;
-			cameraTransfom.position = Vector3.Lerp(cameraTransfom.position, pos, Time.fixedDeltaTime * 3f);
+			cameraTransform.position = Vector3.Lerp(cameraTransform.position, pos, Time.fixedDeltaTime * 3f);
 			
-			Quaternion newRot =  Quaternion.LookRotation(target.position - cameraTransfom.position) *  rot;
-			cameraTransfom.rotation = Quaternion.Lerp(cameraTransfom.rotation, newRot, Time.fixedDeltaTime);
+			Quaternion newRot =  Quaternion.LookRotation(target.position - cameraTransform.position) *  rot;
+			cameraTransform.rotation = Quaternion.Lerp(cameraTransform.rotation, newRot, Time.fixedDeltaTime);
 			
 			yield return new WaitForFixedUpdate();
 		}

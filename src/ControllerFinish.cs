@@ -25,10 +25,10 @@ public class ControllerFinish : MonoBehaviour{
 	
 	protected void Update(){
         if (target) {
-            Transform cameraTransfom = mainCamera.transform;
+            Transform cameraTransform = mainCamera.transform;
 
-            cameraTransfom.position = Vector3.Slerp(cameraTransfom.position, target.position - target.forward * 5.0f, Time.deltaTime);
-            cameraTransfom.rotation = Quaternion.Slerp(cameraTransfom.rotation, target.rotation, Time.deltaTime);
+            cameraTransform.position = Vector3.Slerp(cameraTransform.position, target.position - target.forward * 5.0f, Time.deltaTime);
+            cameraTransform.rotation = Quaternion.Slerp(cameraTransform.rotation, target.rotation, Time.deltaTime);
         }
 		
 		if(Input.GetKey(KeyCode.Escape)){

@@ -196,16 +196,16 @@ public class Rider : MonoBehaviour
 	/// </summary>
 	void removeJoints()
 	{
-		var removeTwo = false;
+		var oneDelayed = false;
 		
 		foreach (var joint in GetComponentsInChildren<Joint>())
 		{
 			if (joint.connectedBody.gameObject.layer == 9)
 			{
-				if (!removeTwo && Random.Range(0, 6) == 4)
+				if (!oneDelayed && Random.Range(0, 6) == 4)
 				{
 					Destroy(joint, Random.Range(0.4f, 0.7f));
-					removeTwo = true;
+					oneDelayed = true;
 				}
 				else
 				{

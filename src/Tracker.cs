@@ -146,15 +146,15 @@ public class Tracker : MonoBehaviour
 			var indexer = 0;
 			for (int i = 0; i < contacts.Count - 1; i++)
 			{
-				var riangle = i * 2;
+				var vertex = i * 2;
 				
-				triangles[indexer++] = riangle;
-				triangles[indexer++] = riangle + 2;
-				triangles[indexer++] = riangle + 1;
+				triangles[indexer++] = vertex;
+				triangles[indexer++] = vertex + 2;
+				triangles[indexer++] = vertex + 1;
 				
-				triangles[indexer++] = riangle + 1;
-				triangles[indexer++] = riangle + 2;
-				triangles[indexer++] = riangle + 3;
+				triangles[indexer++] = vertex + 1;
+				triangles[indexer++] = vertex + 2;
+				triangles[indexer++] = vertex + 3;
 			}
 			
 			var mesh  = current.mesh;
