@@ -11,7 +11,7 @@ public class Bone : MonoBehaviour {
     }
 
     protected void OnCollisionEnter(Collision coll) {
-        if (rider && coll.gameObject.layer == 10) {
+        if (rider && coll.gameObject.layer == Const.Land) {
             // Only a squared impact force above 6 (about 2.45) reaches the rider.
             if (coll.impactForceSum.sqrMagnitude > 6) {
                 rider.OnBoneCollision(coll);

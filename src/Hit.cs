@@ -17,7 +17,7 @@ public class Hit : MonoBehaviour
 	
     protected void OnCollisionEnter(Collision coll)
     {
-        if (coll.gameObject.layer != 8 && coll.impactForceSum.sqrMagnitude > 9 && (ignores == null || Array.IndexOf(ignores, coll.contacts[0].thisCollider) == -1))
+        if (coll.gameObject.layer != Const.Rider && coll.impactForceSum.sqrMagnitude > 9 && (ignores == null || Array.IndexOf(ignores, coll.contacts[0].thisCollider) == -1))
         {
             SoundQueue.PlayClipAtPoint(hit[UnityEngine.Random.Range(0, hit.Length)], coll.contacts[0].point);
         }

@@ -68,7 +68,7 @@ public class Rider : MonoBehaviour
 	{
 		foreach (var coll in gameObject.GetComponentsInChildren<Collider>())
 		{
-			if (coll.gameObject.layer == 8)
+			if (coll.gameObject.layer == Const.Rider)
 			{
 				var bone = coll.gameObject.AddComponent<Bone>();
 				bone.rider = this;
@@ -170,7 +170,7 @@ public class Rider : MonoBehaviour
 			// collides with itself. Each part also gets a random torque.
 			foreach (var body in gameObject.GetComponentsInChildren<Rigidbody>())
 			{
-				body.gameObject.layer = 8;
+				body.gameObject.layer = Const.Rider;
 			}
 			
 			var colls = gameObject.GetComponentsInChildren<Collider>();
@@ -200,7 +200,7 @@ public class Rider : MonoBehaviour
 		
 		foreach (var joint in GetComponentsInChildren<Joint>())
 		{
-			if (joint.connectedBody.gameObject.layer == 9)
+			if (joint.connectedBody.gameObject.layer == Const.Bike)
 			{
 				if (!oneDelayed && Random.Range(0, 6) == 4)
 				{
