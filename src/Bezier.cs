@@ -25,7 +25,6 @@ public class Bezier : MonoBehaviour
 			float dist = 0;
 			while (t < 0.95f)
 			{
-				Vector3 a = Evaluate(segment, t - 0.05f);
 				Vector3 b = Evaluate(segment, t - 0.00f);
 				Vector3 c = Evaluate(segment, t + 0.05f);
 				dist += c.z - b.z;
@@ -49,10 +48,8 @@ public class Bezier : MonoBehaviour
         for (int segment = 0; segment * 3 < points.Length - 3; segment++)
 		{
             float t = 0.05f;
-			float angle = 0;
 			while (t < 0.95f)
 			{
-				Vector3 a = Evaluate(segment, t - 0.05f);
 				Vector3 b = Evaluate(segment, t - 0.00f);
 				Vector3 c = Evaluate(segment, t + 0.05f);
 				dist += c.z - b.z;

@@ -39,7 +39,6 @@ public class Bonus : MonoBehaviour {
 	}
 
 	IEnumerator animate () {
-		Transform trans = transform;
 		while (true) {
 			_transform.position = origin + new Vector3 (0, Mathf.Sin (Time.time * 2) * 0.3f, 0);
 			_transform.eulerAngles = new Vector3 (0, Time.time * 50, 0);

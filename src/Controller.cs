@@ -467,7 +467,7 @@ public class Controller : MonoBehaviour
 			}
 			
 			int navCapabilities = config.Get<int>("navigation");
-			while((navCapabilities & 2) == 0){
+			if((navCapabilities & 2) == 0){
 				yield break;
 			}
 

@@ -87,11 +87,9 @@ public class Engine : MonoBehaviour {
 	
 	IEnumerator checkGear(){
 		float currentVelocity = 0f;
-		int currentGear = -1;
 		
 		float avs = 0f;
 		
-		float pitch = 1f;
 		while(true){
 			float angularVelocity = wheel.angularVelocity.magnitude;
 			currentVelocity = Mathf.SmoothDamp(currentVelocity, angularVelocity, ref avs, 0.2f);

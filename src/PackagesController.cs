@@ -52,7 +52,6 @@ public class PackagesController : MonoBehaviour {
 	}
 	protected void PackageButtonPressed (PackageButton button) {
 		print ("Package button pressed " + button.packageIndex);
-		var panel = this.GetParentComponent<UIPanelManager>();
 		App.CurrentPackageIndex = button.packageIndex;
 		UIPanelManager.instance.BringIn("Levels");
 	}

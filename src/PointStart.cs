@@ -48,8 +48,7 @@ public class PointStart : MonoBehaviour
 		point.y += 30;
 		
 		float minDistance = 10000000;
-		RaycastHit hit;
-		hit = new RaycastHit();
+		RaycastHit hit = new RaycastHit();
 		
 		var hits = Physics.RaycastAll(point, Vector3.down);
 		foreach (var test in hits)
